@@ -84,8 +84,7 @@ public class GameController : MonoBehaviour
             Vector3 position = new Vector3(0,0, 0);
             pillars_amount = _saveController.LoadPillarsAmount();
 
-            // Loaded positions are truncated to whole numbers, and saved pillars past the pool
-            // size are dropped.
+            // Saved pillars past the pool size are dropped.
             for (int i = 0; i < pillars_amount; i++)
             {
                 position.x = _saveController.LoadPosX(i);

@@ -45,15 +45,14 @@ public class SaveController
 
     }
 
-    public int LoadPosX(int id)
+    public float LoadPosX(int id)
     {
-        // Cast to int drops the fraction, e.g. 3.7 loads as 3.
-        return (int)PlayerPrefs.GetFloat("pillarX" + id);
+        return PlayerPrefs.GetFloat("pillarX" + id);
     }
 
-    public int LoadPosY(int id)
+    public float LoadPosY(int id)
     {
-        return (int)PlayerPrefs.GetFloat("pillarY" + id);
+        return PlayerPrefs.GetFloat("pillarY" + id);
     }
 
     public float LoadPlayerY()
