@@ -112,7 +112,7 @@ public class Play
     static void Steps(int n)
     {
         for (int i = 0; i < n; i++)
-            Engine.FixedStep();
+            Engine.Frame();
     }
 
     public string Do(string line)
@@ -129,7 +129,10 @@ public class Play
         else if (words[0] == "touch")
         {
             Input.touchCount = 1;
-            Steps(n);
+            Input.touch.phase = TouchPhase.Began;
+            Steps(1);
+            Input.touch.phase = TouchPhase.Stationary;
+            Steps(n - 1);
             Input.touchCount = 0;
         }
         else if (words[0] == "step")

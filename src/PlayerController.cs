@@ -41,17 +41,19 @@ public class PlayerController : MonoBehaviour
      
     }
 
-    void FixedUpdate()
+    void Update()
     {
-        // Button 1 is the right mouse button; down events can be missed when polled in
-        // FixedUpdate.
+        // Button 1 is the right mouse button; presses are read every frame, as a down event lasts
+        // one frame, and not while paused.
+        if (Time.timeScale == 0)
+            return;
         if (Input.GetMouseButtonDown(1))
         {    
             Jump();
         }
 
-        // Jump fires on every physics step while a touch is held, not once per tap.
-        if (Input.touchCount > 0)
+        // Only a new touch jumps, not one that is held.
+        if (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began)
         {
             Jump();
         }

@@ -4,7 +4,7 @@ public class TimeController
 {
     public void SetPauseOn()
     {
-        // Scale 0 stops FixedUpdate, which halts pillar movement and input polling.
+        // Scale 0 stops FixedUpdate, which halts pillar movement; PlayerController skips input.
         Time.timeScale = 0.0f;
     }
 

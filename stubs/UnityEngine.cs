@@ -160,11 +160,21 @@ public static class Time
     public static float timeScale = 1, fixedDeltaTime = 0.02f;
 }
 
+public enum TouchPhase { Began, Stationary }
+
+public struct Touch
+{
+    public TouchPhase phase;
+}
+
 public static class Input
 {
     public static int mouseButtonDown = -1, touchCount;
+    public static Touch touch;
 
     public static bool GetMouseButtonDown(int button) => button == mouseButtonDown;
+
+    public static Touch GetTouch(int index) => touch;
 }
 
 public static class Random
@@ -217,6 +227,15 @@ public static class Engine
             g.started = true;
             g.SendMessage("Start");
         }
+    }
+
+    // One frame holding one fixed step; Update runs in it even while the time scale is 0.
+    public static void Frame()
+    {
+        FixedStep();
+        Start();
+        foreach (var g in Active())
+            g.SendMessage("Update");
     }
 
     public static void FixedStep()

@@ -46,10 +46,12 @@ public class JobTests
         Assert.Equal(0f, PlayerPosition.y);
         Assert.Equal(new Vector3(6, 0, 0), Pillars.Single().transform.position);
         Assert.EndsWith("sound: jump", play.Do("click"));
+        play.Do("step 1");
         Assert.Equal(6 - 9.81f * 0.02f, play.player.rb.velocity.y, 3);
-        Assert.Equal(5.96f, Pillars.Single().transform.position.x, 3);
+        Assert.Equal(5.92f, Pillars.Single().transform.position.x, 3);
+        // A held touch jumps once, at the frame it begins.
         Assert.EndsWith("sound: jump", play.Do("touch 3"));
-        Assert.Equal(6 - 9.81f * 0.02f, play.player.rb.velocity.y, 3);
+        Assert.Equal(6 - 2 * 9.81f * 0.02f, play.player.rb.velocity.y, 3);
 
         GameController.GetAvailable(new Vector3(-7.95f, 0, 0));
         play.Do("step 1");
