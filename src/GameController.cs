@@ -44,7 +44,7 @@ public class GameController : MonoBehaviour
 
         for (int i = 0; i < poolCount; i++)
         {
-            pool[i] = (GameObject)Instantiate(_pillarPrefab, transform);
+            pool[i] = Instantiate(_pillarPrefab, transform);
             pool[i].SetActive(false);
         }
            
