@@ -34,10 +34,10 @@ public class GameController : MonoBehaviour
         // The pool array is sized once here, so a later change to poolCount leaves it at the old
         // length.
         pool = new GameObject[poolCount];
-        GenereatePool();
+        GeneratePool();
     }
 
-    public void GenereatePool()
+    public void GeneratePool()
     {
         if (poolCount == 0)
             return;
