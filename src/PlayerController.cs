@@ -24,16 +24,16 @@ public class PlayerController : MonoBehaviour
         _soundController.JumpSoundPlay();
     }
 
-    public void SwitchActive(bool temp)
+    public void SwitchActive(bool active)
     {
         // Only reactivation moves the player back to y = 0; deactivation keeps the position.
         if(gameObject.activeInHierarchy)
         {
-            gameObject.SetActive(temp);
+            gameObject.SetActive(active);
         }
         else
         {
-            gameObject.SetActive(temp);
+            gameObject.SetActive(active);
             Vector3 position = transform.position;
             position.y = 0;
             transform.position = position;

@@ -20,7 +20,7 @@ public class UIcontroller : MonoBehaviour
     public Text max_points;
     public Text max_score;
 
-    private GameObject temp;
+    private GameObject shownPanel;
 
     private void Start()
     {
@@ -89,8 +89,8 @@ public class UIcontroller : MonoBehaviour
     public void OnBackToMainButtonClick()
     {
         // Only one active object may carry the "panel" tag, or an arbitrary one is hidden.
-        temp = GameObject.FindGameObjectWithTag("panel");
-        HidePanel(temp);
+        shownPanel = GameObject.FindGameObjectWithTag("panel");
+        HidePanel(shownPanel);
         ShowPanel(_mainPanel);
     }
 
