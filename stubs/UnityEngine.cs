@@ -185,10 +185,10 @@ public static class Random
 // Kept in a plain file in the working directory, read and written on every call.
 public static class PlayerPrefs
 {
-    const string File_ = "playerprefs.txt";
+    const string FileName = "playerprefs.txt";
 
-    static Dictionary<string, string> Load() => File.Exists(File_)
-        ? File.ReadAllLines(File_).Select(l => l.Split('=')).ToDictionary(p => p[0], p => p[1])
+    static Dictionary<string, string> Load() => File.Exists(FileName)
+        ? File.ReadAllLines(FileName).Select(l => l.Split('=')).ToDictionary(p => p[0], p => p[1])
         : new();
 
     static string Get(string key) => Load().GetValueOrDefault(key);
@@ -197,7 +197,7 @@ public static class PlayerPrefs
     {
         var d = Load();
         d[key] = value.ToString(null, CultureInfo.InvariantCulture);
-        File.WriteAllLines(File_, d.Select(p => p.Key + "=" + p.Value));
+        File.WriteAllLines(FileName, d.Select(p => p.Key + "=" + p.Value));
     }
 
     public static int GetInt(string key, int defaultValue = 0) => Get(key) is string s ? int.Parse(s) : defaultValue;
